@@ -1,0 +1,7 @@
+namespace Quest.Tuning.Common.Presentation.FrameworkControls
+{
+    /// <summary>
+    /// Declaration order makes Height 0 and Width 1.
+    /// </summary>
+    enum SizeType { Height, Width }
+}
