@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Windows.Markup;
 using Quest.Tuning.Common.Business;
 using Quest.Tuning.Common.Business.Layout;
-using Quest.Tuning.Common.Business.Configuration;
 using System.Windows.Threading;
 
 namespace Quest.Tuning.Common.Presentation.CommonControls

@@ -3,5 +3,5 @@ namespace Quest.Tuning.Common.Presentation.FrameworkControls
     /// <summary>
     /// Declaration order makes Height 0 and Width 1.
     /// </summary>
-    enum SizeType { Height, Width }
+    public enum SizeType { Height, Width }
 }

@@ -36,7 +36,7 @@ namespace Quest.Tuning.Common.Presentation.Services
 
         public void ShowWaitCursor(bool bolManualHide)
         {
-            SetBusyState(true, true);
+            SetBusyState(true, bolManualHide);
         }
 
         public void HideWaitCursor()

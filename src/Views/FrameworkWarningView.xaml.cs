@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Waf;
 using Quest.Tuning.Common.Presentation;
 
 namespace Quest.Tuning.Common.Presentation.Views

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Waf;
 using System.Waf.Applications;
 
 namespace Quest.Tuning.Common.Presentation.Views

@@ -8,7 +8,6 @@ using System.Windows.Data;
 using System.ComponentModel.Composition;
 using Quest.Tuning.Common.Applications.Tab;
 using DevExpress.Xpf.Core;
-using System.Waf.Foundation;
 using Quest.Tuning.Common.Business;
 
 namespace Quest.Tuning.Common.Presentation.Views

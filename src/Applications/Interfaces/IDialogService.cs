@@ -1,0 +1,11 @@
+using System.Waf.Applications;
+
+namespace Quest.Tuning.Common.Applications.Interfaces
+{
+    public interface IDialogService
+    {
+        bool? ShowDialog(ViewModel aOwnerViewModel, ViewModel aViewModel);
+
+        bool? ShowDialog(IView aOwnerView, ViewModel aViewModel);
+    }
+}
