@@ -1,27 +1,14 @@
-// Stand-in for DevExpress WPF (DevExpress.Xpf.Docking): a dock manager's layout as a plain XML
-// document. It derives from nothing that needs a WPF runtime.
-using System.IO;
-using System.Xml.Linq;
+// Stand-in for DevExpress WPF (DevExpress.Xpf.Docking): a dock manager whose layout is a plain XML
+// document.
+using DevExpress.Xpf.Core;
 
 namespace DevExpress.Xpf.Docking
 {
-    public class DockLayoutManager
+    public class DockLayoutManager : LayoutDocument
     {
-        public XElement Layout { get; set; } = new XElement("DockLayout");
-
-        public void SaveLayoutToXml(string aPath)
+        public DockLayoutManager()
+            : base("DockLayout")
         {
-            Layout.Save(aPath);
-        }
-
-        public void RestoreLayoutFromXml(string aPath)
-        {
-            Layout = XElement.Load(aPath);
-        }
-
-        public void RestoreLayoutFromStream(Stream aStream)
-        {
-            Layout = XElement.Load(aStream);
         }
     }
 }
