@@ -14,7 +14,7 @@ namespace Quest.Tuning.Common.Presentation.Extensions
         private static void OnNamePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             string text = e.NewValue as string;
-            StringBuilder name = new StringBuilder(String.IsNullOrEmpty(text) ? 0 : text.Length + 1);
+            StringBuilder name = new StringBuilder();
             if (!String.IsNullOrEmpty(text))
             {
                 foreach (char c in text)

@@ -22,12 +22,9 @@ namespace Quest.Tuning.Common.Business.Layout
 
         public void RegistLayout(ILayout aLayout)
         {
-            lock (FLayouts)
+            if (!FLayouts.Contains(aLayout))
             {
-                if (!FLayouts.Contains(aLayout))
-                {
-                    FLayouts.Add(aLayout);
-                }
+                FLayouts.Add(aLayout);
             }
         }
     }
