@@ -297,8 +297,8 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
         protected static object ItemLast(IList aTrails)
         {
             object result = null;
-            // A non-null but empty list throws here, because Count - 1 is -1.
-            if (aTrails != null)
+            // A null or empty list has no last item.
+            if (aTrails != null && aTrails.Count > 0)
             {
                 result = aTrails[aTrails.Count - 1];
             }
@@ -654,6 +654,11 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
 
         private void cbBack_Executed(object sender, ExecutedRoutedEventArgs e)
         {
+            // An index of -1 stands for the newest step, so Back goes to the step before it.
+            if (FCurrentHistoryIndex == C_HistoryInitIndex)
+            {
+                FCurrentHistoryIndex = FHistory.Count - 1;
+            }
             this.CurrentHistoryIndex--;
         }
 
@@ -699,8 +704,8 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Reset://清空了集合
-                    // On Reset OldItems is null, so every listener of these kinds and the sub-list
-                    // map are dropped in bulk.
+                    // On Reset OldItems is null, so every listener of these kinds and both sub-list
+                    // maps are dropped in bulk.
                     FWeakEventHelper.RemoveWeakEventListener(TrailSubItem_PropertyChanged);
 
                     FWeakEventHelper.RemoveWeakEventListener(TrailSubList_CollectionChanged);
@@ -708,6 +713,7 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                     FWeakEventHelper.RemoveWeakEventListener(TrailItem_PropertyChanged);
 
                     FStoreSubItemListWithATrail.Clear();
+                    FStoreSubItemWithASubItemList.Clear();
                     break;
 
                 case NotifyCollectionChangedAction.Add:
@@ -776,21 +782,23 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
             {
                 case C_Proprety_Deleted:
                     //  执行要求一：文档在回退历史记录的前提下再次打开后，历史记录要丢失
+                    // Only a change to true cuts the trail; restoring an item leaves it unchanged.
+                    if (breadcrumbItem.Deleted)
                     {
                         object itemBK = this.SelectedItem;
 
                         bool found = false;
-                        // Every trail entry after the deleted item is removed; the deleted item
-                        // itself stays.
+                        // The deleted item and every trail entry after it are removed.
                         for (int i = 0; i < Trails.Count; i++)
                         {
                             if (found)
                             {
                                 // If the selected entry is among those removed, the selection
-                                // falls back to the entry just before it.
+                                // falls back to the entry just before the deleted item, or to none
+                                // when the deleted item is the first entry.
                                 if (ItemEquals(Trails[i], SelectedItem))
                                 {
-                                    itemBK = Trails[i - 1];
+                                    itemBK = i > 0 ? Trails[i - 1] : null;
                                 }
                                 Trails.RemoveAt(i);
                                 i--;
@@ -802,8 +810,9 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                             }
                         }
 
-                        // The cut path becomes a new history step and is shown at once.
-                        if (found)
+                        // The cut path becomes a new history step and is shown at once; an empty
+                        // path has no step to show.
+                        if (found && Trails.Count > 0)
                         {
                             AddHistoryAction(itemBK, Trails);
                             GotoCurrentHistoryAction();
@@ -926,6 +935,13 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                     {
                         var breadcrumbItem = (IDeletableBreadcrumbItem)sender;
 
+                        // Only a change to true drops steps; restoring an item leaves history
+                        // unchanged.
+                        if (!breadcrumbItem.Deleted)
+                        {
+                            break;
+                        }
+
                         var currentTrails = GetCurrentTrails();
 
                         // subItem也要处理
@@ -1029,8 +1045,7 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                 foreach (object item in e.OldItems)
                 {
                     var oldHistory = (HistoryAction)item;
-                    // Listeners match those added below for each step's items and their sub-items;
-                    // BreadcrumbSubItemList must not be null here or the loop throws.
+                    // Listeners match those added below for each step's items and their sub-items.
                     foreach (object item2 in oldHistory.ItemList)
                     {
                         if (item2 is IBreadcrumbItem)
@@ -1041,11 +1056,15 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                                 FWeakEventHelper.RemoveWeakEventListener((INotifyPropertyChanged)breadcrumbItem, History_Item_PropertyChanged);
                             }
 
-                            foreach (object item3 in breadcrumbItem.BreadcrumbSubItemList)
+                            // A leaf item may have no sub-item list.
+                            if (breadcrumbItem.BreadcrumbSubItemList != null)
                             {
-                                if (item3 is IDeletableBreadcrumbItem)
+                                foreach (object item3 in breadcrumbItem.BreadcrumbSubItemList)
                                 {
-                                    FWeakEventHelper.RemoveWeakEventListener((INotifyPropertyChanged)item3, History_Item_PropertyChanged);
+                                    if (item3 is IDeletableBreadcrumbItem)
+                                    {
+                                        FWeakEventHelper.RemoveWeakEventListener((INotifyPropertyChanged)item3, History_Item_PropertyChanged);
+                                    }
                                 }
                             }
                         }
@@ -1068,11 +1087,15 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                                 FWeakEventHelper.AddWeakEventListener((INotifyPropertyChanged)breadcrumbItem, History_Item_PropertyChanged);
                             }
 
-                            foreach (object item3 in breadcrumbItem.BreadcrumbSubItemList)
+                            // A leaf item may have no sub-item list.
+                            if (breadcrumbItem.BreadcrumbSubItemList != null)
                             {
-                                if (item3 is IDeletableBreadcrumbItem)
+                                foreach (object item3 in breadcrumbItem.BreadcrumbSubItemList)
                                 {
-                                    FWeakEventHelper.AddWeakEventListener((INotifyPropertyChanged)item3, History_Item_PropertyChanged);
+                                    if (item3 is IDeletableBreadcrumbItem)
+                                    {
+                                        FWeakEventHelper.AddWeakEventListener((INotifyPropertyChanged)item3, History_Item_PropertyChanged);
+                                    }
                                 }
                             }
                         }

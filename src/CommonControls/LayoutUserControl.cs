@@ -30,6 +30,7 @@ namespace Quest.Tuning.Common.Presentation.CommonControls
         { }
 
         bool FIsLoadedLayout = false;
+        bool FIsLayoutActionQueued = false;
         List<String> FCustomLayoutNameList = null;
         readonly LoadLayoutFireTime FLoadLayoutFireTime;
 
@@ -168,20 +169,33 @@ namespace Quest.Tuning.Common.Presentation.CommonControls
         
         /// <summary>
         /// Queues the action at Input priority, then waits for it; true only if it completed. The
-        /// queued action is the public method itself, so it checks again and may defer again.
+        /// queued action is the public method itself, so it checks again; if it would defer again
+        /// it is dropped instead of being queued once more.
         /// </summary>
         private bool SynchronizeLayoutAction(Action aLayoutAction)
         {
             bool ret = false;
-            //等待数据加载
-            DispatcherOperation oper = Dispatcher.BeginInvoke(DispatcherPriority.Input, aLayoutAction);
-            if (oper.Wait() == DispatcherOperationStatus.Completed)
+            if (FIsLayoutActionQueued)
             {
-                ret = true;
+                return ret;
             }
-            else
+            //等待数据加载
+            FIsLayoutActionQueued = true;
+            try
             {
-                ret = false;
+                DispatcherOperation oper = Dispatcher.BeginInvoke(DispatcherPriority.Input, aLayoutAction);
+                if (oper.Wait() == DispatcherOperationStatus.Completed)
+                {
+                    ret = true;
+                }
+                else
+                {
+                    ret = false;
+                }
+            }
+            finally
+            {
+                FIsLayoutActionQueued = false;
             }
             return ret;
         }
