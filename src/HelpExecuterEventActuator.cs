@@ -1,4 +1,5 @@
 using Quest.Tuning.Common.Business;
+using Quest.Tuning.Common.Business.DebugLog;
 using System.Reflection;
 using System;
 
@@ -62,7 +63,7 @@ namespace Quest.Tuning.Common.Presentation
             }
             catch (Exception exc)
             {
-                exc.ToString();
+                TBaseLogMessage.SendException(LogCategory.Exception, exc);
             }
         }
 

@@ -68,7 +68,7 @@ namespace Quest.Tuning.Common.Presentation
                 object aByteArray = aResourceManager.GetObject(aLayoutName);
                 if (aByteArray != null && aByteArray.ToString() != String.Empty)
                 {
-                    using (MemoryStream aStream = new MemoryStream(Encoding.ASCII.GetBytes(aByteArray.ToString())))
+                    using (MemoryStream aStream = new MemoryStream(Encoding.UTF8.GetBytes(aByteArray.ToString())))
                     {
                         aStream.Seek(0, SeekOrigin.Begin);
                         if (aObject is DataControlBase)
