@@ -32,8 +32,8 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
         /// </summary>
         private const int C_HistoryInitIndex = -1;
 
-        private const string C_Proprety_Deleted = "Deleted";
-        private const string C_Proprety_BreadcrumbSubItemList = "BreadcrumbSubItemList";
+        private const string C_Property_Deleted = "Deleted";
+        private const string C_Property_BreadcrumbSubItemList = "BreadcrumbSubItemList";
         #endregion
 
         #region Field
@@ -73,8 +73,7 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
             // is not cleared.
             if ((bool)d.GetValue(AutoRemoveTrailByDelectableProperty))
             {
-                APBreadcrumb obj = (APBreadcrumb)d;
-                obj.DoTrailsPropertyChanged(d, e);
+                ((APBreadcrumb)d).DoTrailsPropertyChanged(d, e);
             }
         }
 
@@ -259,7 +258,7 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
 
         private BreadcrumbItem GetCurrentBreadcrumbItem(BreadcrumbItem aBItem, object aOItem)
         {
-            var result = (BreadcrumbItem)null;
+            BreadcrumbItem result = null;
             if (aBItem != null)
             {
                 if (aBItem.Header == aOItem)
@@ -386,20 +385,20 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                 var item = aTrails[i];
                 if (item is IBreadcrumbItem)
                 {
-                    IBreadcrumbItem item2 = (IBreadcrumbItem)item;
-                    IBreadcrumbItem item3 = item2.RebuildBreadcrumbItem();
-                    if (item3 != null)
+                    IBreadcrumbItem breadcrumbItem = (IBreadcrumbItem)item;
+                    IBreadcrumbItem rebuiltItem = breadcrumbItem.RebuildBreadcrumbItem();
+                    if (rebuiltItem != null)
                     {
                         // Always inserting at 0 keeps the result in the original order even though
                         // the loop runs backwards.
-                        result.Insert(j, item3);
+                        result.Insert(j, rebuiltItem);
 
                         if (i != aTrails.Count - 1)
                         {
                             // Assumes the next trail entry is in this item's sub-item list; an
                             // index of -1 would make the assignment below throw.
-                            int index = item2.BreadcrumbSubItemList.IndexOf(aTrails[i + 1]);
-                            item3.BreadcrumbSubItemList[index] = result[j + 1];
+                            int index = breadcrumbItem.BreadcrumbSubItemList.IndexOf(aTrails[i + 1]);
+                            rebuiltItem.BreadcrumbSubItemList[index] = result[j + 1];
                         }
                     }
                     else
@@ -434,10 +433,7 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
 
         protected BreadcrumbItem GetCurrentBreadcrumbItem(object aItem)
         {
-            var result = (BreadcrumbItem)null;
-            result = GetCurrentBreadcrumbItem(RootContainer, aItem);
-
-            return result;
+            return GetCurrentBreadcrumbItem(RootContainer, aItem);
         }
 
         protected void GotoCurrentHistoryAction()
@@ -449,7 +445,7 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
             {
                 // The history step is cloned again before use, so editing Trails below never
                 // changes the stored step.
-                var selectItem = (FHistory[(int)FCurrentHistoryIndex]).Clone() as HistoryAction;
+                var selectItem = FHistory[FCurrentHistoryIndex].Clone() as HistoryAction;
 
                 // The SelectedItem binding is taken off while Trails is rebuilt, so the many
                 // in-between selections never reach the bound source; it is put back in the
@@ -750,7 +746,7 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                             FStoreSubItemListWithATrail.Remove(breadcrumbItem);
                         }
 
-                        FWeakEventHelper.RemoveWeakEventListener((INotifyPropertyChanged)breadcrumbItem, TrailItem_PropertyChanged);
+                        FWeakEventHelper.RemoveWeakEventListener(breadcrumbItem, TrailItem_PropertyChanged);
                     }
                 }
             }
@@ -763,11 +759,11 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                     {
                         var breadcrumbItem = (IDeletableBreadcrumbItem)item;
                         {
-                            FWeakEventHelper.AddWeakEventListener((INotifyPropertyChanged)breadcrumbItem, TrailItem_PropertyChanged);
+                            FWeakEventHelper.AddWeakEventListener(breadcrumbItem, TrailItem_PropertyChanged);
 
                             // 对于添加进来子节点List不为空的依赖于属性变化有效, 
                             // 对于添加进来子节点List为空的，在下次属性变化时，会有无效的情况
-                            TrailItem_PropertyChanged(breadcrumbItem, new PropertyChangedEventArgs(C_Proprety_BreadcrumbSubItemList));
+                            TrailItem_PropertyChanged(breadcrumbItem, new PropertyChangedEventArgs(C_Property_BreadcrumbSubItemList));
                         }
                     }
                 }
@@ -780,7 +776,7 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
 
             switch (e.PropertyName)
             {
-                case C_Proprety_Deleted:
+                case C_Property_Deleted:
                     //  执行要求一：文档在回退历史记录的前提下再次打开后，历史记录要丢失
                     // Only a change to true cuts the trail; restoring an item leaves it unchanged.
                     if (breadcrumbItem.Deleted)
@@ -820,22 +816,22 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                     }
                     break;
 
-                case C_Proprety_BreadcrumbSubItemList:
+                case C_Property_BreadcrumbSubItemList:
                     // Any sub-list watched before is cleared and forgotten first, so a replaced
                     // list is never watched twice.
                     if (FStoreSubItemListWithATrail.ContainsKey(breadcrumbItem))
                     {
-                        var subItemList = FStoreSubItemListWithATrail[(IDeletableBreadcrumbItem)breadcrumbItem];
+                        var subItemList = FStoreSubItemListWithATrail[breadcrumbItem];
                         ((IList)subItemList).Clear();
 
-                        FWeakEventHelper.RemoveWeakEventListener(FStoreSubItemListWithATrail[(IDeletableBreadcrumbItem)breadcrumbItem], TrailSubList_CollectionChanged);
-                        FStoreSubItemListWithATrail.Remove((IDeletableBreadcrumbItem)breadcrumbItem);
+                        FWeakEventHelper.RemoveWeakEventListener(FStoreSubItemListWithATrail[breadcrumbItem], TrailSubList_CollectionChanged);
+                        FStoreSubItemListWithATrail.Remove(breadcrumbItem);
                     }
 
                     // A sub-list that does not raise change events is not watched.
                     if (breadcrumbItem.BreadcrumbSubItemList is INotifyCollectionChanged)
                     {
-                        FStoreSubItemListWithATrail.Add((IDeletableBreadcrumbItem)breadcrumbItem, (INotifyCollectionChanged)breadcrumbItem.BreadcrumbSubItemList);
+                        FStoreSubItemListWithATrail.Add(breadcrumbItem, (INotifyCollectionChanged)breadcrumbItem.BreadcrumbSubItemList);
                         FWeakEventHelper.AddWeakEventListener((INotifyCollectionChanged)breadcrumbItem.BreadcrumbSubItemList, TrailSubList_CollectionChanged);
 
                         // 当重新设置属性时，也触发CollectionChanged事件
@@ -897,10 +893,10 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                     {
                         var breadcrumbItem = (IDeletableBreadcrumbItem)item;
 
-                        FWeakEventHelper.RemoveWeakEventListener((INotifyPropertyChanged)breadcrumbItem, TrailSubItem_PropertyChanged);
+                        FWeakEventHelper.RemoveWeakEventListener(breadcrumbItem, TrailSubItem_PropertyChanged);
                         // Assumes an entry for this sub-list exists; removing from a sub-list
                         // never added throws KeyNotFoundException.
-                        FStoreSubItemWithASubItemList[subItemList].Remove((INotifyPropertyChanged)breadcrumbItem);
+                        FStoreSubItemWithASubItemList[subItemList].Remove(breadcrumbItem);
                     }
                 }
 
@@ -919,8 +915,8 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                             {
                                 FStoreSubItemWithASubItemList.Add(subItemList, new List<INotifyPropertyChanged>());
                             }
-                            FStoreSubItemWithASubItemList[subItemList].Add((INotifyPropertyChanged)breadcrumbItem);
-                            FWeakEventHelper.AddWeakEventListener((INotifyPropertyChanged)breadcrumbItem, TrailSubItem_PropertyChanged);
+                            FStoreSubItemWithASubItemList[subItemList].Add(breadcrumbItem);
+                            FWeakEventHelper.AddWeakEventListener(breadcrumbItem, TrailSubItem_PropertyChanged);
                         }
                     }
                 }
@@ -931,7 +927,7 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
         {
             switch (e.PropertyName)
             {
-                case C_Proprety_Deleted:
+                case C_Property_Deleted:
                     {
                         var breadcrumbItem = (IDeletableBreadcrumbItem)sender;
 
@@ -949,18 +945,18 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                         {
                             if (item is IDeletableBreadcrumbItem)
                             {
-                                var breadcrumbItem2 = (IDeletableBreadcrumbItem)item;
+                                var trailItem = (IDeletableBreadcrumbItem)item;
                                 // A sub-list where every sub-item is deleted is cleared; any
                                 // non-deletable sub-item counts as not deleted, so such lists are
                                 // kept.
-                                if (breadcrumbItem2.BreadcrumbSubItemList != null && breadcrumbItem2.BreadcrumbSubItemList.Count > 0)
+                                if (trailItem.BreadcrumbSubItemList != null && trailItem.BreadcrumbSubItemList.Count > 0)
                                 {
                                     // 检查是否有未删除的subitem，如果没有，则把所有subitem都清除掉
-                                    bool found2 = ItemAny(breadcrumbItem2.BreadcrumbSubItemList, IsUnDeletedSubItem);
+                                    bool hasUnDeletedSubItem = ItemAny(trailItem.BreadcrumbSubItemList, IsUnDeletedSubItem);
 
-                                    if (!found2)
+                                    if (!hasUnDeletedSubItem)
                                     {
-                                        breadcrumbItem2.BreadcrumbSubItemList.Clear();
+                                        trailItem.BreadcrumbSubItemList.Clear();
                                     }
                                 }
                             }
@@ -969,10 +965,10 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                         //  执行要求一：文档在回退历史记录的前提下再次打开后，历史记录要丢失
                         for (int i = 0; i < FHistory.Count; i++)
                         {
-                            var item = FHistory[i];
-                            foreach (object item2 in item.ItemList)
+                            var historyAction = FHistory[i];
+                            foreach (object historyItem in historyAction.ItemList)
                             {
-                                if (Object.Equals(item2, sender))
+                                if (Object.Equals(historyItem, sender))
                                 {
                                     FHistory.RemoveAt(i);
 
@@ -1005,8 +1001,8 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
 
             if (aSubItem is IDeletableBreadcrumbItem)
             {
-                IDeletableBreadcrumbItem temp = (IDeletableBreadcrumbItem)aSubItem;
-                if (!temp.Deleted)
+                IDeletableBreadcrumbItem deletableItem = (IDeletableBreadcrumbItem)aSubItem;
+                if (!deletableItem.Deleted)
                 {
                     result = true;
                 }
@@ -1046,11 +1042,11 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                 {
                     var oldHistory = (HistoryAction)item;
                     // Listeners match those added below for each step's items and their sub-items.
-                    foreach (object item2 in oldHistory.ItemList)
+                    foreach (object historyItem in oldHistory.ItemList)
                     {
-                        if (item2 is IBreadcrumbItem)
+                        if (historyItem is IBreadcrumbItem)
                         {
-                            var breadcrumbItem = (IBreadcrumbItem)item2;
+                            var breadcrumbItem = (IBreadcrumbItem)historyItem;
                             if (breadcrumbItem is IDeletableBreadcrumbItem)
                             {
                                 FWeakEventHelper.RemoveWeakEventListener((INotifyPropertyChanged)breadcrumbItem, History_Item_PropertyChanged);
@@ -1059,11 +1055,11 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                             // A leaf item may have no sub-item list.
                             if (breadcrumbItem.BreadcrumbSubItemList != null)
                             {
-                                foreach (object item3 in breadcrumbItem.BreadcrumbSubItemList)
+                                foreach (object subItem in breadcrumbItem.BreadcrumbSubItemList)
                                 {
-                                    if (item3 is IDeletableBreadcrumbItem)
+                                    if (subItem is IDeletableBreadcrumbItem)
                                     {
-                                        FWeakEventHelper.RemoveWeakEventListener((INotifyPropertyChanged)item3, History_Item_PropertyChanged);
+                                        FWeakEventHelper.RemoveWeakEventListener((INotifyPropertyChanged)subItem, History_Item_PropertyChanged);
                                     }
                                 }
                             }
@@ -1077,11 +1073,11 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                 foreach (object item in e.NewItems)
                 {
                     var newHistory = (HistoryAction)item;
-                    foreach (object item2 in newHistory.ItemList)
+                    foreach (object historyItem in newHistory.ItemList)
                     {
-                        if (item2 is IBreadcrumbItem)
+                        if (historyItem is IBreadcrumbItem)
                         {
-                            var breadcrumbItem = (IBreadcrumbItem)item2;
+                            var breadcrumbItem = (IBreadcrumbItem)historyItem;
                             if (breadcrumbItem is IDeletableBreadcrumbItem)
                             {
                                 FWeakEventHelper.AddWeakEventListener((INotifyPropertyChanged)breadcrumbItem, History_Item_PropertyChanged);
@@ -1090,11 +1086,11 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                             // A leaf item may have no sub-item list.
                             if (breadcrumbItem.BreadcrumbSubItemList != null)
                             {
-                                foreach (object item3 in breadcrumbItem.BreadcrumbSubItemList)
+                                foreach (object subItem in breadcrumbItem.BreadcrumbSubItemList)
                                 {
-                                    if (item3 is IDeletableBreadcrumbItem)
+                                    if (subItem is IDeletableBreadcrumbItem)
                                     {
-                                        FWeakEventHelper.AddWeakEventListener((INotifyPropertyChanged)item3, History_Item_PropertyChanged);
+                                        FWeakEventHelper.AddWeakEventListener((INotifyPropertyChanged)subItem, History_Item_PropertyChanged);
                                     }
                                 }
                             }
@@ -1109,7 +1105,7 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
             // IDeletableBreadcrumbItem属性删除时
             switch (e.PropertyName)
             {
-                case C_Proprety_Deleted:
+                case C_Property_Deleted:
                     {
                         var breadcrumbItem = (IDeletableBreadcrumbItem)sender;
 
@@ -1120,10 +1116,10 @@ namespace Quest.Tuning.Common.Presentation.ActiproControls
                             // 把历史中包含该IDeletableBreadcrumbItem的记录删除
                             for (int i = 0; i < FHistory.Count; i++)
                             {
-                                var item = FHistory[i];
-                                foreach (object item2 in item.ItemList)
+                                var historyAction = FHistory[i];
+                                foreach (object historyItem in historyAction.ItemList)
                                 {
-                                    if (Object.Equals(item2, sender))
+                                    if (Object.Equals(historyItem, sender))
                                     {
                                         FHistory.RemoveAt(i);
 
