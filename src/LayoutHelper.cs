@@ -65,10 +65,10 @@ namespace Quest.Tuning.Common.Presentation
             try
             {
                 TBaseLogMessage.SendLog(LogCategory.Email, "Loading default layout " + aLayoutName);
-                object aByteArray = aResourceManager.GetObject(aLayoutName);
-                if (aByteArray != null && aByteArray.ToString() != String.Empty)
+                object aLayoutResource = aResourceManager.GetObject(aLayoutName);
+                if (aLayoutResource != null && aLayoutResource.ToString() != String.Empty)
                 {
-                    using (MemoryStream aStream = new MemoryStream(Encoding.UTF8.GetBytes(aByteArray.ToString())))
+                    using (MemoryStream aStream = new MemoryStream(Encoding.UTF8.GetBytes(aLayoutResource.ToString())))
                     {
                         aStream.Seek(0, SeekOrigin.Begin);
                         if (aObject is DataControlBase)

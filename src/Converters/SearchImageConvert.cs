@@ -23,11 +23,11 @@ namespace Quest.Tuning.Common.Presentation.Converters
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             object result = null;
-            SearchEngine temp;
+            SearchEngine engine;
             // Parsing the string form accepts both the enum value and its name as text.
-            if (value != null && Enum.TryParse(value.ToString(), out temp) == true)
+            if (value != null && Enum.TryParse(value.ToString(), out engine))
             {
-                switch (temp)
+                switch (engine)
                 {
                     case SearchEngine.GoogleSearch:
                         result = commonImages["qso_GoogleSearch"];

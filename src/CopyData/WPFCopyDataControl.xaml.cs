@@ -104,7 +104,7 @@ namespace Quest.Tuning.Common.Presentation.CopyData
             {
                 if (TWin32API.InSendMessage())
                 {
-                    TWin32API.ReplyMessage(new IntPtr(0));
+                    TWin32API.ReplyMessage(IntPtr.Zero);
                 }
 
                 TWin32API.PostMessage(WPFHelper.Owner, TWin32API.WM_CLOSE, IntPtr.Zero, IntPtr.Zero);

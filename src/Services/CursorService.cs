@@ -23,7 +23,7 @@ namespace Quest.Tuning.Common.Presentation.Services
 
                 if (IsBusy && !bolManualHide)
                 {
-                    new DispatcherTimer(TimeSpan.FromSeconds(0), DispatcherPriority.ApplicationIdle, dispatcherTimer_Tick, Application.Current.Dispatcher);
+                    new DispatcherTimer(TimeSpan.Zero, DispatcherPriority.ApplicationIdle, dispatcherTimer_Tick, Application.Current.Dispatcher);
                 }
             }
         }

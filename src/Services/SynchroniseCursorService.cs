@@ -14,13 +14,13 @@ namespace Quest.Tuning.Common.Presentation.Services
     [PartCreationPolicy(CreationPolicy.Shared)]
     public class SynchroniseCursorService : ISynchroniseCursorService
     {
-        readonly ICursorService FCursorSerivce;
+        readonly ICursorService FCursorService;
         readonly ISynchronizationService FSynchronizationService;
 
         [ImportingConstructor]
-        public SynchroniseCursorService(ICursorService aCursorSerice, ISynchronizationService aSynchroniseService)
+        public SynchroniseCursorService(ICursorService aCursorService, ISynchronizationService aSynchroniseService)
         {
-            this.FCursorSerivce = aCursorSerice;
+            this.FCursorService = aCursorService;
             this.FSynchronizationService = aSynchroniseService;
         }
 
@@ -28,11 +28,11 @@ namespace Quest.Tuning.Common.Presentation.Services
         {
             if (FSynchronizationService.CheckAccess())
             {
-                FCursorSerivce.ShowWaitCursor();
+                FCursorService.ShowWaitCursor();
             }
             else
             {
-                FSynchronizationService.Invoke(new System.Action(FCursorSerivce.ShowWaitCursor));
+                FSynchronizationService.Invoke(new System.Action(FCursorService.ShowWaitCursor));
             }
         }
 
@@ -40,12 +40,12 @@ namespace Quest.Tuning.Common.Presentation.Services
         {
             if (FSynchronizationService.CheckAccess())
             {
-                FCursorSerivce.ShowWaitCursor(bolManualHide);
+                FCursorService.ShowWaitCursor(bolManualHide);
             }
             else
             {
                 // The lambda captures the flag, so the marshalled call receives the same value.
-                FSynchronizationService.Invoke(new System.Action(() => FCursorSerivce.ShowWaitCursor(bolManualHide)));
+                FSynchronizationService.Invoke(new System.Action(() => FCursorService.ShowWaitCursor(bolManualHide)));
             }
         }
 
@@ -53,11 +53,11 @@ namespace Quest.Tuning.Common.Presentation.Services
         {
             if (FSynchronizationService.CheckAccess())
             {
-                FCursorSerivce.HideWaitCursor();
+                FCursorService.HideWaitCursor();
             }
             else
             {
-                FSynchronizationService.Invoke(new System.Action(FCursorSerivce.HideWaitCursor));
+                FSynchronizationService.Invoke(new System.Action(FCursorService.HideWaitCursor));
             }
         }
     }

@@ -20,10 +20,10 @@ namespace Quest.Tuning.Common.Presentation.Services
         readonly IWpfLogMessageService FWpfLogMessageService;
 
         [ImportingConstructor]
-        public WpfErrHandlerService(IShowMessageService aShowShowMessageService,
+        public WpfErrHandlerService(IShowMessageService aShowMessageService,
                                 IWpfLogMessageService aWpfLogMessageService)
         {
-            FShowMessageService = aShowShowMessageService;
+            FShowMessageService = aShowMessageService;
             FWpfLogMessageService = aWpfLogMessageService;
         }
 
